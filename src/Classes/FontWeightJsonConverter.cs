@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using System.Text.Json;
 using System.Text.Json.Serialization;
@@ -75,5 +76,36 @@ namespace Informer.Online.Classes
         }
     }
 
+    /// <summary>
+    /// Writes a colour as "#AARRGGBB"; reads it back through ColorConverter, so colour names
+    /// are read too.
+    /// </summary>
+    public class WPFColorJsonConverter : JsonConverter<System.Windows.Media.Color>
+    {
+        public override System.Windows.Media.Color Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options)
+        {
+            return (System.Windows.Media.Color)System.Windows.Media.ColorConverter.ConvertFromString(reader.GetString());
+        }
 
+        public override void Write(Utf8JsonWriter writer, System.Windows.Media.Color value, JsonSerializerOptions options)
+        {
+            writer.WriteStringValue($"#{value.A:X2}{value.R:X2}{value.G:X2}{value.B:X2}");
+        }
+    }
+
+    /// <summary>
+    /// Writes a rectangle as its invariant "x,y,width,height" text and reads that text back.
+    /// </summary>
+    public class WPFRectJsonConverter : JsonConverter<Rect>
+    {
+        public override Rect Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options)
+        {
+            return Rect.Parse(reader.GetString());
+        }
+
+        public override void Write(Utf8JsonWriter writer, Rect value, JsonSerializerOptions options)
+        {
+            writer.WriteStringValue(value.ToString(CultureInfo.InvariantCulture));
+        }
+    }
 }

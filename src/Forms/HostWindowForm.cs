@@ -341,6 +341,9 @@ namespace Informer.Online.Forms
 
 		private void SkinPaintEvent(object sender, PaintEventArgs e)
 		{
+#pragma warning disable CS0612 // the WinForms host still paints through the skin
+			skin?.PaintSkin(sender, e);
+#pragma warning restore CS0612
 		}
 
 		[Obsolete("Замена на HostWindowsController.SearchWindow")]
@@ -860,7 +863,7 @@ namespace Informer.Online.Forms
 
 					// 22 - hidden caption height
 					if (clientRect.top + 22 < r.top)
-						r.top = clientRect.top - 22;
+						r.top = clientRect.top + 22;
 
 					if (clientRect.bottom + 22 > r.bottom)
 						r.bottom = clientRect.bottom + 22;
@@ -1230,6 +1233,8 @@ namespace Informer.Online.Forms
 								if (x >= (Left + Width - 16) && y >= (Top + Height - 16))
 								{
 									hiddenWindowSize = true;
+									changeSizePanel_MouseDown(this, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+									sended = true;
 								}
 							}
 
@@ -1267,6 +1272,11 @@ namespace Informer.Online.Forms
 							pnlTools_MouseUp(this, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
 							sended = true;
 						}
+					}
+
+					if (hiddenWindowSize)
+					{
+						changeSizePanel_MouseUp(this, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
 					}
 
 					hiddenWindowMove = false;
@@ -1312,6 +1322,11 @@ namespace Informer.Online.Forms
 						if (ShowCaption && bMovable && hiddenWindowMove)
 						{
 							pnlTools_MouseMove(this, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+						}
+
+						if (hiddenWindowSize)
+						{
+							changeSizePanel_MouseMove(this, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
 						}
 					}
 					else

@@ -1,4 +1,3 @@
-using Informer.Online.Objects.BookmarksObjects;
 using System.Collections.Generic;
 
 namespace Informer.Online.Objects

@@ -1,7 +1,6 @@
 using Informer.Common.Classes;
 using Informer.Online.Classes;
 using Informer.Online.Core.Classes;
-using Informer.Online.Core.DbModels;
 using Informer.Online.Core.Enums;
 using Informer.Online.Core.Interfaces;
 using System;

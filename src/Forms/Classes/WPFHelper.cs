@@ -20,7 +20,6 @@ using Informer.Online.Core;
 using Informer.Online.Core.Classes;
 using Informer.Online.Core.Enums;
 using Informer.Online.Core.Interfaces;
-using Informer.Online.Forms.DynamicClasses;
 using Informer.Online.Forms.Enums;
 using Informer.Online.Forms.Interfaces;
 using Informer.Online.Objects;
@@ -320,7 +319,7 @@ namespace Informer.Online.Forms.Classes {
                 r.InvalidateContents();
             }
         }
-        public static System.Windows.Input.MouseButton Convert(MouseButton button) {
+        public static System.Windows.Input.MouseButton Convert(this MouseButton button) {
             // The cast keeps the numeric value, so both enums must use the same numbers for each
             // button.
             return (System.Windows.Input.MouseButton)button;

@@ -330,6 +330,62 @@ namespace Informer.Online.Forms.Controls
 			return streamType != null && streamType.GetProperty(columnName).GetAttributeViewSkipField();
 		}
 
+		/// <summary>
+		/// Renders the control into the texture beside the host's decoration. False while the
+		/// control has no size yet.
+		/// </summary>
+		public bool DrawToTexture(OverlayTexture texture)
+		{
+			var bitmap = RenderToBitmap();
+			if (bitmap == null)
+				return false;
+			int x = ParentForm.DecorWidth, y = ParentForm.DecorHeight;
+			texture.UpdateTextureSurface(surface => CopyRows(bitmap, (row, pixels) => surface.WritePixels(x, y + row, pixels, pixels.Length)));
+			return true;
+		}
+
+		/// <summary>
+		/// Renders the control into a raw BGRA overlay picture (overlayWidth pixels a row) at the
+		/// host's place; what falls outside the picture is left out.
+		/// </summary>
+		public bool DrawToOverlay(System.IO.Stream overlayData, int overlayWidth, int overlayHeight)
+		{
+			var bitmap = RenderToBitmap();
+			var place = ParentForm.GetRect();
+			int x = place.X + ParentForm.DecorWidth, y = place.Y + ParentForm.DecorHeight;
+			int byteCount = Math.Min(bitmap?.PixelWidth ?? 0, overlayWidth - x) * 4;
+			if (byteCount <= 0 || x < 0 || y < 0)
+				return false;
+			CopyRows(bitmap, (row, pixels) =>
+			{
+				if (y + row < overlayHeight)
+				{
+					overlayData.Seek(((long)(y + row) * overlayWidth + x) * 4, System.IO.SeekOrigin.Begin);
+					overlayData.Write(pixels, 0, byteCount);
+				}
+			});
+			return true;
+		}
+
+		private BitmapSource RenderToBitmap()
+		{
+			if ((int)ActualWidth <= 0 || (int)ActualHeight <= 0)
+				return null;
+			var bitmap = new RenderTargetBitmap((int)ActualWidth, (int)ActualHeight, 96, 96, PixelFormats.Pbgra32);
+			bitmap.Render(this);
+			return bitmap;
+		}
+
+		private static void CopyRows(BitmapSource bitmap, Action<int, byte[]> writeRow)
+		{
+			var pixels = new byte[bitmap.PixelWidth * 4];
+			for (int row = 0; row < bitmap.PixelHeight; row++)
+			{
+				bitmap.CopyPixels(new Int32Rect(0, row, bitmap.PixelWidth, 1), pixels, pixels.Length, 0);
+				writeRow(row, pixels);
+			}
+		}
+
 		#endregion IDrawToOverlay
 		public IEnumerable<SimpleRect> GetLocalActiveZones(int dx, int dy)
 		{

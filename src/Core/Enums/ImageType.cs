@@ -1,0 +1,8 @@
+namespace Informer.Online.Core.Enums
+{
+    public enum ImageType
+    {
+        Skill,
+        Image
+    }
+}
