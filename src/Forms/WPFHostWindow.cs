@@ -43,7 +43,7 @@ namespace Informer.Online.Forms
         private Point sizeCornerGrip;
 
         private readonly Grid layoutRoot = new Grid();
-        private readonly Grid captionBar = new Grid { Height = CaptionHeight };
+        private readonly Grid captionBar = new Grid { Height = CaptionHeight, Background = Brushes.Transparent };
         private readonly Border captionLeft = new Border();
         private readonly Border captionRight = new Border();
         private readonly TextBlock captionText = new TextBlock
@@ -182,6 +182,7 @@ namespace Informer.Online.Forms
 
             windowFunctions.CheckAndSetPosition(true, false);
             ApplyPosition();
+            LayOutContent();
         }
 
         /// <summary>
@@ -398,15 +399,21 @@ namespace Informer.Online.Forms
         }
 
         /// <summary>
-        /// A window that is never shown gets no layout from WPF, so it is laid out here at its
-        /// own size before it is drawn.
+        /// A window that is never shown gets no layout from WPF, so its content is laid out here
+        /// at the window's size, when it is made (the controls' templates are then applied) and
+        /// before each drawing.
         /// </summary>
-        private bool DrawToTexture(OverlayTexture texture)
+        private void LayOutContent()
         {
-            layoutRoot.Background = Background;
             layoutRoot.Measure(new Size(Width, Height));
             layoutRoot.Arrange(new Rect(0, 0, Width, Height));
             layoutRoot.UpdateLayout();
+        }
+
+        private bool DrawToTexture(OverlayTexture texture)
+        {
+            layoutRoot.Background = Background;
+            LayOutContent();
 
             texture.Width = (int)Width;
             texture.Height = (int)Height;

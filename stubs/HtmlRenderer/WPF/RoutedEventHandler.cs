@@ -1,3 +1,4 @@
+// Part of the stand-in for the HTML renderer library (not rebuilt here).
 using System.Windows;
 
 namespace TheArtOfDev.HtmlRenderer.WPF

@@ -24,13 +24,11 @@ namespace TheArtOfDev.HtmlRenderer.Core.Entities
 
         public void Callback(string path)
         {
-            Handled = true;
             callback?.Invoke(path);
         }
 
         public void Callback(object image)
         {
-            Handled = true;
             callback?.Invoke(image);
         }
     }
