@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media;
-using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using Informer.Classes;
 using Informer.Common.Classes;
@@ -423,7 +422,7 @@ namespace Informer.Online.Forms
             {
                 if (ShowCaption && drawToOverlay.IsDrawParentWindowSkin)
                 {
-                    texture.CopyFromBitmapSource(Render(captionBar));
+                    texture.CopyFromBitmapSource(captionBar.RenderToBitmap());
                 }
 
                 return drawToOverlay.DrawToTexture(texture);
@@ -431,17 +430,10 @@ namespace Informer.Online.Forms
 
             if (DrawControlToOverlay)
             {
-                texture.CopyFromBitmapSource(Render(layoutRoot));
+                texture.CopyFromBitmapSource(layoutRoot.RenderToBitmap());
             }
 
             return DrawControlToOverlay;
-        }
-
-        private static BitmapSource Render(FrameworkElement element)
-        {
-            var bitmap = new RenderTargetBitmap((int)element.ActualWidth, (int)element.ActualHeight, 96, 96, PixelFormats.Pbgra32);
-            bitmap.Render(element);
-            return bitmap;
         }
 
         public void SendToHostedControl(object obj)

@@ -319,6 +319,17 @@ namespace Informer.Online.Forms.Classes {
                 r.InvalidateContents();
             }
         }
+        /// <summary>
+        /// Renders the element at its laid-out size into a 96 dpi bitmap; null while it has no size.
+        /// </summary>
+        public static BitmapSource RenderToBitmap(this FrameworkElement element) {
+            if ((int)element.ActualWidth <= 0 || (int)element.ActualHeight <= 0) {
+                return null;
+            }
+            var bitmap = new RenderTargetBitmap((int)element.ActualWidth, (int)element.ActualHeight, 96, 96, PixelFormats.Pbgra32);
+            bitmap.Render(element);
+            return bitmap;
+        }
         public static System.Windows.Input.MouseButton Convert(this MouseButton button) {
             // The cast keeps the numeric value, so both enums must use the same numbers for each
             // button.

@@ -336,7 +336,7 @@ namespace Informer.Online.Forms.Controls
 		/// </summary>
 		public bool DrawToTexture(OverlayTexture texture)
 		{
-			var bitmap = RenderToBitmap();
+			var bitmap = this.RenderToBitmap();
 			if (bitmap == null)
 				return false;
 			int x = ParentForm.DecorWidth, y = ParentForm.DecorHeight;
@@ -350,7 +350,7 @@ namespace Informer.Online.Forms.Controls
 		/// </summary>
 		public bool DrawToOverlay(System.IO.Stream overlayData, int overlayWidth, int overlayHeight)
 		{
-			var bitmap = RenderToBitmap();
+			var bitmap = this.RenderToBitmap();
 			var place = ParentForm.GetRect();
 			int x = place.X + ParentForm.DecorWidth, y = place.Y + ParentForm.DecorHeight;
 			int byteCount = Math.Min(bitmap?.PixelWidth ?? 0, overlayWidth - x) * 4;
@@ -365,15 +365,6 @@ namespace Informer.Online.Forms.Controls
 				}
 			});
 			return true;
-		}
-
-		private BitmapSource RenderToBitmap()
-		{
-			if ((int)ActualWidth <= 0 || (int)ActualHeight <= 0)
-				return null;
-			var bitmap = new RenderTargetBitmap((int)ActualWidth, (int)ActualHeight, 96, 96, PixelFormats.Pbgra32);
-			bitmap.Render(this);
-			return bitmap;
 		}
 
 		private static void CopyRows(BitmapSource bitmap, Action<int, byte[]> writeRow)
