@@ -39,6 +39,7 @@ namespace Informer.Online.Forms
         private Skin skin;
         private OverlayTexture windowTexture;
         private object pressedTag;
+        private MouseButtonState leftButtonState;
         private Point sizeCornerGrip;
 
         private readonly Grid layoutRoot = new Grid();
@@ -291,6 +292,7 @@ namespace Informer.Online.Forms
 
         public bool ProcessHiddenMouseAction(GameProcessInfo process, MouseButtonState leftButtonPressed, bool rightButtonPressed, int x, int y)
         {
+            leftButtonState = leftButtonPressed;
             return windowFunctions.ProcessHiddenMouseAction(leftButtonPressed, rightButtonPressed, x, y);
         }
 
@@ -319,14 +321,21 @@ namespace Informer.Online.Forms
         }
 
         /// <summary>
-        /// A press on the caption of a movable window starts the drag; any other press goes to
-        /// the hosted control. x and y come relative to the window.
+        /// A press on the caption of a movable window starts the drag; the second press of a
+        /// double-click elsewhere returns true, so that it is raised as a double-click (no release
+        /// follows it); any other press goes to the hosted control. x and y come relative to the
+        /// window.
         /// </summary>
         private bool OverlayMouseDown(GameProcessInfo process, SimpleRect zone, int x, int y, MouseButton button)
         {
             if (zone.Tag == captionBar)
             {
                 return Movable;
+            }
+
+            if (leftButtonState == MouseButtonState.Pressed2)
+            {
+                return true;
             }
 
             pressedTag = zone.Tag;

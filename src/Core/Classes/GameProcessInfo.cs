@@ -16,7 +16,7 @@ namespace Informer.Online.Core.Classes
         public IniFile ClientConfig { get; set; }
         public IniFile BaseConfig { get; set; }
         public bool SkinAutoSelect { get; set; }
-        public LineageVersions Version { get; set; }
+        public LineageVersions Version => Dictionary.Version;
         public DictionaryAccess Dictionary { get; set; }
         public int ClientAreaWidth { get; set; }
         public int ClientAreaHeight { get; set; }

@@ -366,10 +366,10 @@ namespace Informer.Online.Forms.Classes
                             this.OnMouseButtonUp?.Invoke(currentProcess, releaseInRect, xdiff, ydiff, MouseButton.Left);
                             if (releaseInRect != null && mouseDownZone != null)                  // Mouse up in same element, have Click
                             {
-                                // A click needs the release to land on the same tag with the same
-                                // bounds as the press. A zone rebuilt with a different size
+                                // A click needs the release to land on a tag equal to the press's
+                                // with the same bounds. A zone rebuilt with a different size
                                 // between down and up yields no click.
-                                if ((mouseDownZone?.Tag == releaseInRect.Tag) && releaseInRect.EqualBounds(mouseDownZone))
+                                if (Equals(mouseDownZone?.Tag, releaseInRect.Tag) && releaseInRect.EqualBounds(mouseDownZone))
                                 {
                                     // A release that directly follows a Pressed2 sample is
                                     // reported as a double-click, not a click.
