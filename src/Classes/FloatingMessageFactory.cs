@@ -165,8 +165,8 @@ namespace Informer.Online.Classes {
             Vector dir = new Vector(dirX, dirY);
 
             Point startPos = emissionCenter;
-            // Subtracting half the texture size moves the center to a top-left corner, yet the
-            // command is still flagged Centered.
+            // Subtracting half the texture size moves the center to a top-left corner, so the
+            // command is not flagged Centered.
             startPos.X -= texture.Bounds.Width / 2;
             startPos.Y -= texture.Bounds.Height / 2;
 
@@ -207,7 +207,7 @@ namespace Informer.Online.Classes {
                 ColorShaper = InterpolationShaper.SCurveSmooth,
                 StartTime = startTime,
                 Duration = Duration,
-                Flags = DrawSpriteFlags.Centered | DrawSpriteFlags.UseRelativePositioning,
+                Flags = DrawSpriteFlags.UseRelativePositioning,
                 Layer = RenderCommandLayer.HUD
             };
 

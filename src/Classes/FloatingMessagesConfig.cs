@@ -23,7 +23,7 @@ namespace Informer.Online.Classes
         /// </summary>
         public int LoadFromJSON(string json)
         {
-            var doc = JsonDocument.Parse(json, new JsonDocumentOptions { AllowTrailingCommas = true });
+            using var doc = JsonDocument.Parse(json, new JsonDocumentOptions { AllowTrailingCommas = true });
             // GetProperty throws when the root has no FormatVersion, and GetInt32 throws when it
             // is not an integer, so a file without a version never reaches deserialization.
             int v = doc.RootElement.GetProperty("FormatVersion").GetInt32();

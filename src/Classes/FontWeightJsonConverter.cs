@@ -28,7 +28,7 @@ namespace Informer.Online.Classes
         public override FontStyle Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options)
         {
             // Case-insensitive; any unknown name reads as Normal. A JSON null would throw here.
-            var strValue = reader.GetString().ToLower();
+            var strValue = reader.GetString().ToLowerInvariant();
             switch (strValue)
             {
                 case "italic": return FontStyles.Italic;

@@ -232,12 +232,12 @@ namespace Informer.Online.Classes
                         cfg = JsonSerializer.Deserialize<SkinConfig>(File.ReadAllText(json));
                         if (cfg.CustomWindows == null)
                             cfg.CustomWindows = new Dictionary<string, WindowSkinConfig>();
-                        // Backward-compatibility with old config format.
-                        if (!cfg.CustomWindows.ContainsKey("SystemMessages"))
+                        // Backward-compatibility with old config format, for the entries it gives.
+                        if (!cfg.CustomWindows.ContainsKey("SystemMessages") && cfg.SystemMessages != null)
                             cfg.CustomWindows["SystemMessages"] = cfg.SystemMessages;
-                        if (!cfg.CustomWindows.ContainsKey("KnowledgeBase"))
+                        if (!cfg.CustomWindows.ContainsKey("KnowledgeBase") && cfg.KnowledgeBase != null)
                             cfg.CustomWindows["KnowledgeBase"] = cfg.KnowledgeBase;
-                        if (!cfg.CustomWindows.ContainsKey("Statistics"))
+                        if (!cfg.CustomWindows.ContainsKey("Statistics") && cfg.Statistics != null)
                             cfg.CustomWindows["Statistics"] = cfg.Statistics;
                         // The skin may define the base config for custom windows to inherit from.
                         if (cfg.Window != null)
@@ -336,12 +336,13 @@ namespace Informer.Online.Classes
                 var imageFilePath = Path.Combine(dir, imageFile);
                 if (File.Exists(imageFilePath))
                 {
-                    // OnLoad reads the whole file when the image is first decoded, so the file is
+                    // OnLoad, set before EndInit, reads the whole file at EndInit, so the file is
                     // not held open afterwards.
-                    BitmapSource result = new BitmapImage(new Uri(imageFilePath))
-                    {
-                        CacheOption = BitmapCacheOption.OnLoad,
-                    };
+                    var result = new BitmapImage();
+                    result.BeginInit();
+                    result.UriSource = new Uri(imageFilePath);
+                    result.CacheOption = BitmapCacheOption.OnLoad;
+                    result.EndInit();
                     loadedImages.Add(imageFile, result);
                     return result;
                 }

@@ -144,11 +144,6 @@ namespace Informer.Online.Forms
 					changeSizePanel.Paint += SkinPaintEvent;
 				}
 
-				if (ctl is IHostedControl)
-				{
-					((IHostedControl)ctl).OnLoading();
-				}
-
 				ResizeCtl();
 			}
 
@@ -929,7 +924,7 @@ namespace Informer.Online.Forms
 			{
 				Globals.Config.Set("Y", r.Y.ToString(), "Online." + winName + suffix);
 
-				if (((IHostedControl)ctl).BottomAligned)
+				if (ctl is IHostedControl impl && impl.BottomAligned)
 				{
 					Top = workingRect.bottom - r.Y;
 				}
@@ -1131,8 +1126,8 @@ namespace Informer.Online.Forms
 
 		private void DrawSkinControl(Control ctl, Stream overlayData, int overlayWidth, int overlayHeight)
 		{
-			Bitmap bitmap = new Bitmap(ctl.Width, ctl.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
-			Graphics graphics = Graphics.FromImage(bitmap);
+			using Bitmap bitmap = new Bitmap(ctl.Width, ctl.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+			using Graphics graphics = Graphics.FromImage(bitmap);
 
 			SkinPaintEvent(ctl, new PaintEventArgs(graphics, new System.Drawing.Rectangle(0, 0, ctl.Width, ctl.Height)));
 
@@ -1164,8 +1159,8 @@ namespace Informer.Online.Forms
 
 		private void DrawSkinControl(Control ctl, OverlayTexture texture)
 		{
-			Bitmap bitmap = new Bitmap(ctl.Width, ctl.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
-			Graphics graphics = Graphics.FromImage(bitmap);
+			using Bitmap bitmap = new Bitmap(ctl.Width, ctl.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+			using Graphics graphics = Graphics.FromImage(bitmap);
 
 			SkinPaintEvent(ctl, new PaintEventArgs(graphics, new System.Drawing.Rectangle(0, 0, ctl.Width, ctl.Height)));
 

@@ -77,10 +77,12 @@ namespace Informer.Online.Forms.Classes
 
         /// <summary>
         /// Items are mutated in place: each gets its Menu and Index reassigned, so an item object
-        /// should not be shared between menus.
+        /// should not be shared between menus. The width is reset so the texture is measured and
+        /// redrawn with the new items.
         /// </summary>
         public void SetItems(IEnumerable<InformerOnlineMenuItem> _items)
         {
+            staticWidth = -1;
             this.items.Clear();
             int index = 0;
             // The index counter lives outside the lambda, so indexes run 0..n-1 in enumeration
@@ -159,14 +161,18 @@ namespace Informer.Online.Forms.Classes
         /// </summary>
         public static int MeasureDisplayStringWidth(Graphics graphics, string text, Font font)
         {
-            var format = new StringFormat();
-            var rect = new RectangleF(0, 0, 1000, 1000);
-            var ranges = new CharacterRange[] { new CharacterRange(0, text.Length) };
-            format.SetMeasurableCharacterRanges(ranges);
+            using (var format = new StringFormat())
+            {
+                var rect = new RectangleF(0, 0, 1000, 1000);
+                var ranges = new CharacterRange[] { new CharacterRange(0, text.Length) };
+                format.SetMeasurableCharacterRanges(ranges);
 
-            var regions = graphics.MeasureCharacterRanges(text, font, rect, format);
-            rect = regions[0].GetBounds(graphics);
-            return (int)(rect.Right + 1.0f);
+                var regions = graphics.MeasureCharacterRanges(text, font, rect, format);
+                rect = regions[0].GetBounds(graphics);
+                foreach (var region in regions)
+                    region.Dispose();
+                return (int)(rect.Right + 1.0f);
+            }
         }
 
         /// <summary>

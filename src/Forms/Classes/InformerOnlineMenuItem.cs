@@ -35,11 +35,11 @@ namespace Informer.Online.Forms.Classes
         }
 
         /// <summary>
-        /// The hash stays reference-based, so equal items may hash differently when used as keys.
+        /// Equal items, by Menu and Index, hash alike.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (Menu?.GetHashCode() ?? 0) ^ Index;
         }
         #endregion
     }

@@ -38,11 +38,11 @@ namespace Informer.Online.Forms.Classes
 
         private void CreateMessageInt(string caption, string text, CreateOptions opt)
         {
-            Bitmap tempBitmap = new Bitmap(1000, 1000);
+            using Bitmap tempBitmap = new Bitmap(1000, 1000);
             tempBitmap.SetResolution(96.0f, 96.0f);
-            Graphics temp = Graphics.FromImage(tempBitmap);
-            var captionFont = new Font("Arial Black", 16);
-            var textFont = new Font("Comic Sans MS", 9, FontStyle.Regular);
+            using Graphics temp = Graphics.FromImage(tempBitmap);
+            using var captionFont = new Font("Arial Black", 16);
+            using var textFont = new Font("Comic Sans MS", 9, FontStyle.Regular);
 
             Size captionSize = temp.MeasureDisplayStringWidth(caption, captionFont, 500);
             Size textSize = temp.MeasureDisplayStringWidth(text, textFont, Math.Max(400, captionSize.Width + 10));
@@ -62,18 +62,22 @@ namespace Informer.Online.Forms.Classes
             float msgX = (float)process.ClientAreaWidth * RelativePosX - messageWidth / 2;
             float msgY = (float)process.ClientAreaHeight * 0.5f - messageHeight / 2;
 
-            Bitmap messageBitmap = new Bitmap(messageWidth, messageHeight + 2, PixelFormat.Format32bppArgb);
+            using Bitmap messageBitmap = new Bitmap(messageWidth, messageHeight + 2, PixelFormat.Format32bppArgb);
             messageBitmap.SetResolution(96.0f, 96.0f);
-            Graphics messageGraphics = Graphics.FromImage(messageBitmap);
+            using Graphics messageGraphics = Graphics.FromImage(messageBitmap);
             messageGraphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.ClearTypeGridFit;
             Rectangle recBottom = new Rectangle(2, captionSize.Height + 4, messageWidth, messageHeight - captionSize.Height);
             Rectangle recTop = new Rectangle(2, 2, messageWidth - 4, captionSize.Height + 2);
             Color backColor = Color.FromArgb(180, 20, 0, 0);
-            messageGraphics.FillRectangle(new LinearGradientBrush(recTop, opt.topColor, backColor, 90), recTop);
-            messageGraphics.FillRectangle(new SolidBrush(backColor), recBottom);
-            messageGraphics.DrawRectangle(new Pen(new SolidBrush(opt.topColor), 5), 0, 0, messageWidth, messageHeight);
-            SolidBrush brush = new SolidBrush(Color.White);
-            var sf = (StringFormat)StringFormat.GenericDefault.Clone();
+            using var topBrush = new LinearGradientBrush(recTop, opt.topColor, backColor, 90);
+            using var backBrush = new SolidBrush(backColor);
+            using var frameBrush = new SolidBrush(opt.topColor);
+            using var framePen = new Pen(frameBrush, 5);
+            messageGraphics.FillRectangle(topBrush, recTop);
+            messageGraphics.FillRectangle(backBrush, recBottom);
+            messageGraphics.DrawRectangle(framePen, 0, 0, messageWidth, messageHeight);
+            using SolidBrush brush = new SolidBrush(Color.White);
+            using var sf = (StringFormat)StringFormat.GenericDefault.Clone();
             sf.LineAlignment = StringAlignment.Near;
             sf.Trimming = StringTrimming.Character;
             sf.Alignment = StringAlignment.Center;
@@ -180,14 +184,15 @@ namespace Informer.Online.Forms.Classes
                 }
             }
 
-            // A removed message lets the older messages after it move down by its height plus 1.
+            // A removed message lets the older messages of its process after it move down by its
+            // height plus 1.
             foreach (var m in removeList)
             {
                 var idx = messages.IndexOf(m);
                 messages.Remove(m);
                 for (int i = idx; i < messages.Count; i++)
                 {
-                    if (messages[i].ProcessID == process.ProcessId)
+                    if (messages[i].ProcessID == m.ProcessID)
                     {
                         messages[i].rect.Y += m.rect.Height + 1;
                         messages[i].Command.Position = new System.Drawing.PointF(

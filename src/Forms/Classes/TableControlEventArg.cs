@@ -28,7 +28,7 @@ namespace Informer.Online.Forms.Classes
         #region Overrides
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (Row?.GetHashCode() ?? 0) ^ (Column?.GetHashCode() ?? 0) ^ RowIndex;
         }
 
         public override bool Equals(object otherArgs)
@@ -36,8 +36,7 @@ namespace Informer.Online.Forms.Classes
             var args = otherArgs as TableControlEventArg;
             if (otherArgs is TableControlEventArg)
             {
-                // Throws when Row or Column is null on this instance.
-                return Row.Equals(args.Row) && Column.Equals(args.Column) && RowIndex == args.RowIndex;
+                return Equals(Row, args.Row) && Equals(Column, args.Column) && RowIndex == args.RowIndex;
             }
 
             return base.Equals(otherArgs);

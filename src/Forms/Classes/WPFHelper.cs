@@ -43,6 +43,7 @@ namespace Informer.Online.Forms.Classes {
                 memoryStream.Position = 0L;
                 bImg.BeginInit();
                 bImg.StreamSource = memoryStream;
+                bImg.CacheOption = BitmapCacheOption.OnLoad;
                 bImg.EndInit();
                 memoryStream.Close();
                 return bImg;

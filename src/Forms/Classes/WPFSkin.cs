@@ -32,7 +32,13 @@ namespace Informer.Online.Forms.Classes
             this.skin = skin;
         }
         private System.Windows.Media.Imaging.BitmapImage LoadBitmap(string name) {
-            return new BitmapImage(new Uri(Path.Combine(this.skinDir, name))) { CacheOption = BitmapCacheOption.OnLoad };
+            // The cache option is set between BeginInit and EndInit; set later, it is ignored.
+            var image = new BitmapImage();
+            image.BeginInit();
+            image.UriSource = new Uri(Path.Combine(this.skinDir, name));
+            image.CacheOption = BitmapCacheOption.OnLoad;
+            image.EndInit();
+            return image;
         }
         private void LoadResources() {
             this.resources = new ResourceDictionary();

@@ -120,6 +120,9 @@ namespace Informer.Online.Forms.Controls
                     {
                         moMaximum = moMinimum;
                     }
+                    // A Value above the new Maximum is pulled down to it.
+                    if (moValue > moMaximum)
+                        Value = moMaximum;
 
                     UpdateScrollBarElements();
                 }

@@ -94,8 +94,8 @@ namespace Informer.Online.Forms.Controls
             // is passed through unchanged because there is a single column.
             int sy = y - (int)grid.RowDefinitions[0].ActualHeight;
 
-            // Presses over the top or bottom rows are not forwarded, and sy = 0 is excluded too.
-            if (sy > 0 && sy < htmlPanel.ActualHeight)
+            // Presses over the top or bottom rows are not forwarded; sy = 0 is the panel's first row.
+            if (sy >= 0 && sy < htmlPanel.ActualHeight)
                 htmlPanel.OnMouseDown(overlay, tag, x, sy, button);
         }
 
@@ -117,7 +117,7 @@ namespace Informer.Online.Forms.Controls
             // the panel under the same rules.
             int sy = y - (int)grid.RowDefinitions[0].ActualHeight;
 
-            if (sy > 0 && sy < htmlPanel.ActualHeight)
+            if (sy >= 0 && sy < htmlPanel.ActualHeight)
                 htmlPanel.OnMouseUp(overlay, tag, x, sy, button);
         }
         #endregion
