@@ -213,8 +213,8 @@ namespace Informer.Online.Classes {
 
             if (Dynamics == FloatingMessageDynamics.L2Classic) {
                 // Using original L2 settings. Looks nice with largest fonts.
-                result.PositionShaper = (InterpolationShaper)((int)InterpolationShaper.SCurveSmooth | (int)InterpolationShaper.Quadratic);
-                result.ColorShaper = (InterpolationShaper)((int)InterpolationShaper.Negate | (int)InterpolationShaper.Linear | (int)InterpolationShaper.FloatProperty);
+                result.PositionShaper = InterpolationShaper.SCurveSmooth | InterpolationShaper.Quadratic;
+                result.ColorShaper = InterpolationShaper.Negate | InterpolationShaper.Linear | InterpolationShaper.FloatProperty;
             }
 
             return result;

@@ -57,7 +57,7 @@ namespace Informer.Online.Classes
                 // version's code has an entry in autoskin.ini, otherwise the setting is kept.
                 result = processInfo.BaseConfig.Get("SkinName", "Online");
                 if (processInfo.SkinAutoSelect)
-                    result = AutoSelect(((LineageVersions)processInfo.Version).Code, result);
+                    result = AutoSelect(processInfo.Version.Code, result);
             }
             // Falls back to the global setting when the per-game value is blank or no process info
             // was given; "Default" is the last resort if that is empty too.

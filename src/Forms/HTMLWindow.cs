@@ -295,9 +295,7 @@ namespace Informer.Online.Forms
                 // left to the renderer.
                 if (src.IndexOf("http://") < 0 && src.IndexOf("https://") < 0 && src.IndexOf("://") < 0)
                 {
-                    string fn = System.IO.Path.Combine(Informer.Classes.Globals.ProgramDir);
-
-                    fn = System.IO.Path.Combine(Informer.Classes.Globals.DatabaseDir(((LineageVersions)process.Version).Code), "Images");
+                    string fn = System.IO.Path.Combine(Informer.Classes.Globals.DatabaseDir(process.Version.Code), "Images");
                     fn = System.IO.Path.Combine(fn, src);
                     if (System.IO.File.Exists(fn))
                     {
@@ -337,7 +335,7 @@ namespace Informer.Online.Forms
         {
             // This needs Show to have run and the process to have an overlay; the cast fails if
             // win is not a WPFHostWindow.
-            process.Overlay.MoveOnTop((IOverlayWindow)(WPFHostWindow)win);
+            process.Overlay.MoveOnTop((WPFHostWindow)win);
         }
 
     }

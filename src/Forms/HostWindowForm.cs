@@ -259,8 +259,7 @@ namespace Informer.Online.Forms
 					// background is not drawn.
 					if (!value)
 					{
-						var key = this.TransparencyKey;
-						BackColor = key;
+						BackColor = this.TransparencyKey;
 					}
 					else
 					{

@@ -114,7 +114,7 @@ namespace Informer.Online.Forms.Classes
                 top = Helper.asInt(Globals.Config.Get("Y", iniSection), 0);
             }
 
-            POINT workingArea = new POINT((int)(workingRect.right - workingRect.left), (int)(workingRect.bottom - workingRect.top));
+            POINT workingArea = new POINT(workingRect.right - workingRect.left, workingRect.bottom - workingRect.top);
 
             if (top + windowMustVisibleRect.top < 0)
                 top = -windowMustVisibleRect.top;
@@ -279,7 +279,7 @@ namespace Informer.Online.Forms.Classes
                 var dta = new byte[link.size];
                 process.SharedBlocks.ExternalFileMap.ReadArray((long)link.Address, dta, 0, (int)link.size);
                 MouseButtonState leftButton = (MouseButtonState)dta[0];
-                bool rightButton = dta[1] != 0 ? true : false;
+                bool rightButton = dta[1] != 0;
                 int xMouse = BitConverter.ToInt32(dta, 4);
                 int yMouse = BitConverter.ToInt32(dta, 8);
                 // The window is raised in the process Z order only when the mouse action was

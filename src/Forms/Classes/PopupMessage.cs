@@ -59,8 +59,8 @@ namespace Informer.Online.Forms.Classes
             int messageHeight = Math.Max(90, captionSize.Height + textSize.Height + 8) + 4;
 
             // Centres the message at 75% of the client width and 50% of the height.
-            float msgX = (float)process.ClientAreaWidth * RelativePosX - messageWidth / 2;
-            float msgY = (float)process.ClientAreaHeight * 0.5f - messageHeight / 2;
+            float msgX = process.ClientAreaWidth * RelativePosX - messageWidth / 2;
+            float msgY = process.ClientAreaHeight * RelativePosY - messageHeight / 2;
 
             using Bitmap messageBitmap = new Bitmap(messageWidth, messageHeight + 2, PixelFormat.Format32bppArgb);
             messageBitmap.SetResolution(96.0f, 96.0f);
@@ -197,7 +197,7 @@ namespace Informer.Online.Forms.Classes
                         messages[i].rect.Y += m.rect.Height + 1;
                         messages[i].Command.Position = new System.Drawing.PointF(
                             messages[i].Command.Position.X,
-                            (float)messages[i].Command.Position.Y + (float)m.rect.Height + 1);
+                            messages[i].Command.Position.Y + (float)m.rect.Height + 1);
                     }
                 }
             }

@@ -48,11 +48,7 @@ namespace Informer.Online.Forms.Classes
                     }
                     if (parentTableControl != null && parentTableControl.TryGetTarget(out TableControl tableControl))
                     {
-                        System.Windows.Controls.DataGridCell lastProcessed = null;
-                        if (!lastCellProcessed.TryGetTarget(out lastProcessed))
-                        {
-                            lastProcessed = null;
-                        }
+                        lastCellProcessed.TryGetTarget(out System.Windows.Controls.DataGridCell lastProcessed);
                         // The TableControl is asked again only when the cell changes or no font is
                         // cached. Five bindings on one cell therefore cost one
                         // RaiseSetGridCellFont call.

@@ -227,7 +227,7 @@ namespace Informer.Online.Forms.Classes {
             {
                 Visual v = (Visual)VisualTreeHelper.GetChild(parent, i);
                 if (v == null) continue;
-                v = (Visual)FindChild<T>(v);
+                v = FindChild<T>(v);
                 if (v != null) 
                 { 
                     return (T)v; 
