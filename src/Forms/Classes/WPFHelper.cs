@@ -31,9 +31,9 @@ namespace Informer.Online.Forms.Classes {
         public static BitmapImage Bitmap2BitmapImage(Bitmap bitmap) {
             // GetHbitmap creates a GDI handle that the GC does not track. The finally block must
             // delete it on every path.
-            IntPtr intPtr = bitmap.GetHbitmap();
+            IntPtr hBitmap = bitmap.GetHbitmap();
             try {
-                BitmapSource bitmapSource = Imaging.CreateBitmapSourceFromHBitmap(intPtr, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                BitmapSource bitmapSource = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
                 // JPEG encoding drops any alpha channel, so transparent areas come out opaque.
                 JpegBitmapEncoder encoder = new JpegBitmapEncoder();
                 MemoryStream memoryStream = new MemoryStream();
@@ -48,7 +48,7 @@ namespace Informer.Online.Forms.Classes {
                 memoryStream.Close();
                 return bImg;
             } finally {
-                DeleteObject(intPtr);
+                DeleteObject(hBitmap);
             }
         }
         public static void InitControlState(IniFile config, CheckBox chkBox) {
@@ -117,50 +117,50 @@ namespace Informer.Online.Forms.Classes {
                 rect.bottom = (int)r.Bottom;
                 return rect;
             }
-            IntPtr foregroundWindow = global::Informer.Online.Classes.WinApi.Windows.GetForegroundWindow();
-            System.Diagnostics.Process process4 = global::Informer.Common.Classes.ProcessCache.GetWindowThreadProcess(foregroundWindow);
+            IntPtr foregroundWindow = Windows.GetForegroundWindow();
+            System.Diagnostics.Process foregroundProcess = ProcessCache.GetWindowThreadProcess(foregroundWindow);
             // The foreground window is used when it belongs to a process named "l2". The client
             // rectangle is converted to screen coordinates corner by corner.
-            if (process4!=null && process4.ProcessName.ToLower().Trim() == "l2") {
-                global::Informer.Online.Classes.WinApi.Windows.GetClientRect(foregroundWindow, ref rect);
-                POINT pt = new POINT(rect.left, rect.top);
-                POINT pt2 = new POINT(rect.right, rect.bottom);
-                global::Informer.Online.Classes.WinApi.Windows.ClientToScreen(foregroundWindow, ref pt);
-                global::Informer.Online.Classes.WinApi.Windows.ClientToScreen(foregroundWindow, ref pt2);
+            if (foregroundProcess!=null && foregroundProcess.ProcessName.ToLower().Trim() == "l2") {
+                Windows.GetClientRect(foregroundWindow, ref rect);
+                POINT topLeft = new POINT(rect.left, rect.top);
+                POINT bottomRight = new POINT(rect.right, rect.bottom);
+                Windows.ClientToScreen(foregroundWindow, ref topLeft);
+                Windows.ClientToScreen(foregroundWindow, ref bottomRight);
                 rect = new RECT {
-                    left = pt.X,
-                    right = pt2.X,
-                    top = pt.Y,
-                    bottom = pt2.Y
+                    left = topLeft.X,
+                    right = bottomRight.X,
+                    top = topLeft.Y,
+                    bottom = bottomRight.Y
                 };
             } else {
-                List<System.Diagnostics.Process> processes = new List<System.Diagnostics.Process>(from process1 in System.Diagnostics.Process.GetProcesses()
-                                                                                                   where process1.ProcessName.ToLower().Trim() == "l2"
-                                                                                                   select process1);
+                List<System.Diagnostics.Process> processes = new List<System.Diagnostics.Process>(from process in System.Diagnostics.Process.GetProcesses()
+                                                                                                   where process.ProcessName.ToLower().Trim() == "l2"
+                                                                                                   select process);
                 // Otherwise the first "l2" process's main window is used. With no such process the
                 // rect stays all zero.
                 if (processes.Count > 0) {
                     foregroundWindow = processes[0].MainWindowHandle;
-                    global::Informer.Online.Classes.WinApi.Windows.GetClientRect(foregroundWindow, ref rect);
-                    POINT pt3 = new POINT(rect.left, rect.top);
-                    POINT pt4 = new POINT(rect.right, rect.bottom);
-                    global::Informer.Online.Classes.WinApi.Windows.ClientToScreen(foregroundWindow, ref pt3);
-                    global::Informer.Online.Classes.WinApi.Windows.ClientToScreen(foregroundWindow, ref pt4);
+                    Windows.GetClientRect(foregroundWindow, ref rect);
+                    POINT topLeft = new POINT(rect.left, rect.top);
+                    POINT bottomRight = new POINT(rect.right, rect.bottom);
+                    Windows.ClientToScreen(foregroundWindow, ref topLeft);
+                    Windows.ClientToScreen(foregroundWindow, ref bottomRight);
                     rect = new RECT {
-                        left = pt3.X,
-                        right = pt4.X,
-                        top = pt3.Y,
-                        bottom = pt4.Y
+                        left = topLeft.X,
+                        right = bottomRight.X,
+                        top = topLeft.Y,
+                        bottom = bottomRight.Y
                     };
                 }
             }
             return rect;
         }
-        public static uint ColorAsUInt(System.Windows.Media.Color red) {
+        public static uint ColorAsUInt(System.Windows.Media.Color color) {
             // The colour is packed as ARGB. For example, A=255, R=1, G=2, B=3 gives 0xFF010203. A
             // shifted alpha of 128 or more overflows int, but the unchecked cast to uint keeps the
             // bits.
-            return (uint)((red.A << 24) + (red.R << 16) + (red.G << 8) + red.B);
+            return (uint)((color.A << 24) + (color.R << 16) + (color.G << 8) + color.B);
         }
         public static System.Windows.Media.Color ColorFromString(string color) {
             return (System.Windows.Media.Color)System.Windows.Media.ColorConverter.ConvertFromString(color);
@@ -185,17 +185,17 @@ namespace Informer.Online.Forms.Classes {
             return rect;
         }
         public static IntPtr GetForegroundWindowIfLineage() {
-            IntPtr foregroundWindow = global::Informer.Online.Classes.WinApi.Windows.GetForegroundWindow();
-            System.Diagnostics.Process process4 = global::Informer.Common.Classes.ProcessCache.GetWindowThreadProcess(foregroundWindow);
+            IntPtr foregroundWindow = Windows.GetForegroundWindow();
+            System.Diagnostics.Process foregroundProcess = ProcessCache.GetWindowThreadProcess(foregroundWindow);
             // When the process cache has no entry for the window, the owning process is looked up
             // directly by its id.
-            if (process4 == null && foregroundWindow != IntPtr.Zero) {
-                global::Informer.Online.Classes.WinApi.Windows.GetWindowThreadProcessId(foregroundWindow, out uint processId);
+            if (foregroundProcess == null && foregroundWindow != IntPtr.Zero) {
+                Windows.GetWindowThreadProcessId(foregroundWindow, out uint processId);
                 if (processId != 0) {
-                    process4 = System.Diagnostics.Process.GetProcessById((int)processId);
+                    foregroundProcess = System.Diagnostics.Process.GetProcessById((int)processId);
                 }
             }
-            if (process4 != null && process4.ProcessName.ToLower().Trim() == "l2") {
+            if (foregroundProcess != null && foregroundProcess.ProcessName.ToLower().Trim() == "l2") {
                 return foregroundWindow;
             }
             return IntPtr.Zero;
