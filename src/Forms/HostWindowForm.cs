@@ -472,14 +472,14 @@ namespace Informer.Online.Forms
 			}
 		}
 
-		public static void RegisterUpdate(string v, DateTime dateTime)
+		public static void RegisterUpdate(string winName, DateTime dateTime)
 		{
-			updates.Add(new UpdateSettingScheduleItem { Name = v, Time = dateTime });
+			updates.Add(new UpdateSettingScheduleItem { Name = winName, Time = dateTime });
 		}
 
-		public static void RegisterUpdate(string v, DateTime dateTime, object uData)
+		public static void RegisterUpdate(string winName, DateTime dateTime, object uData)
 		{
-			updates.Add(new UpdateSettingScheduleItem { Name = v, Time = dateTime, Data = uData });
+			updates.Add(new UpdateSettingScheduleItem { Name = winName, Time = dateTime, Data = uData });
 		}
 
 		public static void ProcessUpdates()
@@ -797,7 +797,7 @@ namespace Informer.Online.Forms
 			{
 				// If no such process exists, r stays all zero and screenToClientDifference keeps
 				// its previous value.
-				var processes = Process.GetProcesses().Where(process1 => process1.ProcessName.ToLower().Trim() == "l2").ToList();
+				var processes = Process.GetProcesses().Where(p => p.ProcessName.ToLower().Trim() == "l2").ToList();
 
 				if (processes.Count > 0)
 				{
@@ -1120,7 +1120,7 @@ namespace Informer.Online.Forms
 				}
 			}
 
-			return (ctl is IDrawToOverlay ctlDrawToOverlay1 && ctlDrawToOverlay1.DrawToTexture(tex));
+			return (ctl is IDrawToOverlay drawingControl && drawingControl.DrawToTexture(tex));
 		}
 
 		private void DrawSkinControl(Control ctl, Stream overlayData, int overlayWidth, int overlayHeight)

@@ -95,9 +95,9 @@ namespace Informer.Online.Core.Classes
         /// The window id joins the descriptor's id (or "helpWindow") with the process id, so each
         /// game process gets its own help window id.
         /// </summary>
-        public void CreateHelpWindow(string v)
+        public void CreateHelpWindow(string fileName_Template)
         {
-            var descr = LoadHelpDescriptor(v);
+            var descr = LoadHelpDescriptor(fileName_Template);
             var htmlWindow = new HTMLWindow(process,
                 LoadHtmlHelpFile(descr.HtmlFileName), false,
                 descr.Title, (descr.WindowId ?? "helpWindow") + "/" + process.ProcessId.ToString(),

@@ -71,11 +71,11 @@ namespace Informer.Online.Forms.Classes
             if(parameters.VisibleAsNormal)
             {
                 screenToClientDifference = new POINT(0, 0);
-                var s2cTL = System.Windows.SystemParameters.WorkArea;
-                realWorkingRect.left = (int)(s2cTL.Left);
-                realWorkingRect.right = (int)(s2cTL.Right);
-                realWorkingRect.top = (int)(s2cTL.Top);
-                realWorkingRect.bottom = (int)(s2cTL.Bottom);
+                var workArea = System.Windows.SystemParameters.WorkArea;
+                realWorkingRect.left = (int)(workArea.Left);
+                realWorkingRect.right = (int)(workArea.Right);
+                realWorkingRect.top = (int)(workArea.Top);
+                realWorkingRect.bottom = (int)(workArea.Bottom);
 
             } else
             {
@@ -563,9 +563,8 @@ namespace Informer.Online.Forms.Classes
 
         public static void AdjustIndependentWindows(GameProcessInfo process)
         {
-            // Window keys end in "/processId", as built by LinkedToProcessWindowName. An EndsWith
-            // check on "/12" would also match a key ending in "/112" only if that key contained
-            // "/12" at its end, so the slash keeps process ids distinct.
+            // Window keys end in "/processId", as built by LinkedToProcessWindowName. The slash
+            // keeps process ids distinct: "/12" does not match a key ending in "/112".
             var processMark = "/" + process.ProcessId;
             windows.Where(p => p.Key.EndsWith(processMark) && p.Value.Parameters != null).Select(p => p.Value).Where(p => p.Parameters.IndependentWindow).ToList().ForEach(p => 
             {               

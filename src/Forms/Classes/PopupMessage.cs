@@ -121,7 +121,7 @@ namespace Informer.Online.Forms.Classes
         /// Older messages that overlap the new one, and all that follow them in the list, are
         /// shifted up by the overlap plus 1 px.
         /// </summary>
-        void ProcessPreviousMessages(GameProcessInfo process, DrawDynamicSpriteCommand cmd, DateTime dateTime)
+        void ProcessPreviousMessages(GameProcessInfo process, DrawDynamicSpriteCommand cmd, DateTime removeAt)
         {
             CleanupPreviousMessages(process);
 
@@ -153,7 +153,7 @@ namespace Informer.Online.Forms.Classes
                 Command = cmd,
                 ProcessID = process.ProcessId,
                 rect = cmdRect,
-                RemoveAt = dateTime
+                RemoveAt = removeAt
             });
         }
 

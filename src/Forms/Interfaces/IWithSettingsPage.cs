@@ -7,6 +7,6 @@ namespace Informer.Online.Forms.Interfaces
         /// <summary>
         /// Builds a settings page inside the given Windows Forms panel with the given dock style.
         /// </summary>
-        ISettingsControl CreateSettingsControl(Panel panel3, DockStyle fill, bool v);
+        ISettingsControl CreateSettingsControl(Panel panel, DockStyle dock, bool v);
     }
 }
