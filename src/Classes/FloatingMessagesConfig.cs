@@ -152,7 +152,7 @@ namespace Informer.Online.Classes
                 },
                 Motion = new FloatingMessageMotionProps
                 {
-                    Direction = 90, // Параметры движения също
+                    Direction = 90, // Параметры движения тоже
                     DirectionSpread = 60,
                     RelativeDistance = 0.75/4.0*100.0,
                     Duration = TimeSpan.FromSeconds(2),
