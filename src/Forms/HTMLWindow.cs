@@ -304,8 +304,7 @@ namespace Informer.Online.Forms
                         return;
                     }
 
-                    fn = System.IO.Path.Combine(Informer.Classes.Globals.ProgramDir);
-                    fn = System.IO.Path.Combine(fn, "Images");
+                    fn = System.IO.Path.Combine(Informer.Classes.Globals.ProgramDir, "Images");
                     fn = System.IO.Path.Combine(fn, src);
                     if (System.IO.File.Exists(fn))
                     {

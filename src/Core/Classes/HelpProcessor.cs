@@ -79,7 +79,7 @@ namespace Informer.Online.Core.Classes
                 var url = href.ToLower().Trim();
                 if (url.IndexOf("://") < 0)
                 {
-                    var path = Path.Combine(Path.Combine(Path.Combine(Globals.ProgramDir), "Help"), url);
+                    var path = Path.Combine(Path.Combine(Globals.ProgramDir, "Help"), url);
                     if (File.Exists(path))
                     {
                         callback("file://" + path, null);
